@@ -1,0 +1,217 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+using Microsoft.VisualBasic;
+using Microsoft.VisualBasic.CompilerServices;
+
+namespace BraraNex
+{
+	public class ByteBuffer : IDisposable
+	{
+		private List<byte> Buff;
+
+		private byte[] readBuff;
+
+		private int reapos;
+
+		private object buffUpdated;
+
+		private bool disposedValue;
+
+		public ByteBuffer()
+		{
+			buffUpdated = false;
+			Buff = new List<byte>();
+			reapos = 0;
+		}
+
+		public long GetReadPos()
+		{
+			return reapos;
+		}
+
+		public byte[] ToArray()
+		{
+			return Buff.ToArray();
+		}
+
+		public int Count()
+		{
+			return Buff.Count;
+		}
+
+		public int Length()
+		{
+			return checked(Count() - reapos);
+		}
+
+		public void Clear()
+		{
+			Buff.Clear();
+			reapos = 0;
+		}
+
+		public void WriteBytes(byte[] Input)
+		{
+			Buff.AddRange(Input);
+			buffUpdated = true;
+		}
+
+		public void WriteShort(short Input)
+		{
+			Buff.AddRange(BitConverter.GetBytes(Input));
+			buffUpdated = true;
+		}
+
+		public void WriteInteger(int Input)
+		{
+			Buff.AddRange(BitConverter.GetBytes(Input));
+			buffUpdated = true;
+		}
+
+		public void WriteLong(long Input)
+		{
+			Buff.AddRange(BitConverter.GetBytes(Input));
+			buffUpdated = true;
+		}
+
+		public void WriteString(string Input)
+		{
+			Buff.AddRange(BitConverter.GetBytes(Input.Length));
+			Buff.AddRange(Encoding.ASCII.GetBytes(Input));
+			buffUpdated = true;
+		}
+
+		public int ReadInteger(bool peek = true)
+		{
+			int result = default;
+			if (Buff.Count > reapos)
+			{
+				if (Conversions.ToBoolean(buffUpdated))
+				{
+					readBuff = Buff.ToArray();
+					buffUpdated = false;
+				}
+
+				int num = BitConverter.ToInt32(readBuff, reapos);
+				if (peek & (Buff.Count > reapos))
+				{
+					ref int reference = ref reapos;
+					ref int reference2 = ref reference;
+					reference = checked(reference2 + 4);
+				}
+
+				result = num;
+			}
+
+			return result;
+		}
+
+		public string ReadString(bool peek = true)
+		{
+			int num = ReadInteger();
+			if (Conversions.ToBoolean(buffUpdated))
+			{
+				readBuff = Buff.ToArray();
+				buffUpdated = false;
+			}
+
+			string result = Encoding.ASCII.GetString(readBuff, reapos, num);
+			if (peek & (Buff.Count > reapos) && result.Length > 0)
+			{
+				ref int reference = ref reapos;
+				ref int reference2 = ref reference;
+				reference = checked(reference2 + num);
+			}
+
+			return result;
+		}
+
+		public byte[] ReadBytes(bool peek = true)
+		{
+			if (Conversions.ToBoolean(buffUpdated))
+			{
+				readBuff = Buff.ToArray();
+				buffUpdated = false;
+			}
+
+			byte[] result = Buff.GetRange(reapos, Length()).ToArray();
+			if (peek & (Buff.Count > reapos))
+			{
+				ref int reference = ref reapos;
+				ref int reference2 = ref reference;
+				reference = checked(reference2 + Length());
+			}
+
+			return result;
+		}
+
+		public short ReadShort(bool peek = true)
+		{
+			if (Buff.Count > reapos)
+			{
+				if (Conversions.ToBoolean(buffUpdated))
+				{
+					readBuff = Buff.ToArray();
+					buffUpdated = false;
+				}
+
+				short num = checked((short)BitConverter.ToInt32(readBuff, reapos));
+				if (peek & (Buff.Count > reapos))
+				{
+					ref int reference = ref reapos;
+					ref int reference2 = ref reference;
+					reference = checked(reference2 + 4);
+				}
+
+				return num;
+			}
+
+			throw new Exception("Byte Buffer Supero limite, checkea si estas viendo en valor correcto");
+		}
+
+		public long ReadLong(bool peek = true)
+		{
+			if (Buff.Count > reapos)
+			{
+				if (Conversions.ToBoolean(buffUpdated))
+				{
+					readBuff = Buff.ToArray();
+					buffUpdated = false;
+				}
+
+				long num = BitConverter.ToInt64(readBuff, reapos);
+				if (peek & (Buff.Count > reapos))
+				{
+					ref int reference = ref reapos;
+					ref int reference2 = ref reference;
+					reference = checked(reference2 + 8);
+				}
+
+				return num;
+			}
+
+			throw new Exception("Byte Buffer Supero limite, checkea si estas viendo en valor correcto");
+		}
+
+		protected virtual void Dispose(bool disposing)
+		{
+			if (!disposedValue)
+			{
+				if (disposing)
+				{
+					Buff.Clear();
+				}
+
+				reapos = 0;
+				disposedValue = true;
+			}
+		}
+
+		public void Dispose()
+		{
+			Dispose(disposing: true);
+			GC.SuppressFinalize(this);
+		}
+	}
+}
