@@ -156,12 +156,12 @@ namespace BraraNex
 					buffUpdated = false;
 				}
 
-				short num = checked((short)BitConverter.ToInt32(readBuff, reapos));
+				short num = BitConverter.ToInt16(readBuff, reapos);
 				if (peek & (Buff.Count > reapos))
 				{
 					ref int reference = ref reapos;
 					ref int reference2 = ref reference;
-					reference = checked(reference2 + 4);
+					reference = checked(reference2 + 2);
 				}
 
 				return num;

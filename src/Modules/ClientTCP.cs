@@ -20,8 +20,8 @@ namespace BraraNex
 
 		public static void Connect()
 		{
-			string ip = "203.0.113.17";
-			int port = 30143;
+			string ip = My.MySettings.Default.ServerIP;
+			int port = My.MySettings.Default.ServerPort;
 			Console.WriteLine("Conectandote al servidor: " + ip + ":" + Conversions.ToString(port));
 			if (PlayerSocket != null)
 			{
@@ -112,7 +112,6 @@ namespace BraraNex
 				byteBuffer.WriteLong(checked(Information.UBound(bytes, 1) - Information.LBound(bytes, 1) + 1));
 				byteBuffer.WriteBytes(bytes);
 				myStream.Write(byteBuffer.ToArray(), 0, byteBuffer.ToArray().Length);
-				myStream.BeginWrite(byteBuffer.ToArray(), 0, byteBuffer.ToArray().Length, null, null);
 				byteBuffer.Dispose();
 			}
 			catch (Exception ex)
