@@ -46,6 +46,8 @@ namespace BraraNex
 			PlayerSocket.ReceiveBufferSize = 4096;
 			PlayerSocket.SendBufferSize = 4096;
 			asyncBuff = new byte[8193];
+			modHandleData.pendingBuff = new byte[0];
+			ckConnecting = true;
 			PlayerSocket.BeginConnect(ip, port, ConnectCallback, PlayerSocket);
 		}
 
@@ -88,6 +90,8 @@ namespace BraraNex
 				Buffer.BlockCopy(asyncBuff, 0, array, 0, num);
 				if (num == 0)
 				{
+					ckConnected = false;
+					PlayerSocket.Close();
 					Console.WriteLine("Desconectado");
 				}
 				else

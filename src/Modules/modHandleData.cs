@@ -6,8 +6,11 @@ namespace BraraNex
 	[StandardModule]
 	internal sealed class modHandleData
 	{
+		public static byte[] pendingBuff = new byte[0];
+
 		public static void HandleData(byte[] data)
 		{
+			data = [.. pendingBuff, .. data];
 			int num = 0;
 			checked
 			{
@@ -29,6 +32,8 @@ namespace BraraNex
 					byteBuffer.Dispose();
 					num += 8 + length;
 				}
+
+				pendingBuff = data[num..];
 			}
 		}
 	}

@@ -74,6 +74,7 @@ public class ClientTCPTests
 		Assert.EndsWith("HA INICIADO LAUNCHER CALTEREL/SOLBEREN USER:" + Environment.UserName, ReadInfo(server.GetStream()));
 		Thread.Sleep(500);
 		Assert.Equal(0, server.Available);
+		ClientTCP.PlayerSocket.Close();
 		listener.Stop();
 	}
 
@@ -86,7 +87,10 @@ public class ClientTCPTests
 		using (TcpClient server = listener.AcceptTcpClient())
 		{
 			ReadInfo(server.GetStream());
-			server.GetStream().Write([.. Info("primero"), .. Info("segundo")]);
+			byte[] sent = [.. Info("primero"), .. Info("segundo")];
+			server.GetStream().Write(sent, 0, sent.Length - 3);
+			Thread.Sleep(300);
+			server.GetStream().Write(sent, sent.Length - 3, 3);
 		}
 
 		string expected = string.Join(Environment.NewLine, "primero", "segundo", "Desconectado");
