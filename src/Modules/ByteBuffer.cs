@@ -12,7 +12,7 @@ namespace BraraNex
 
 		private byte[] readBuff;
 
-		private int reapos;
+		private int readPos;
 
 		private object buffUpdated;
 
@@ -22,12 +22,12 @@ namespace BraraNex
 		{
 			buffUpdated = false;
 			Buff = new List<byte>();
-			reapos = 0;
+			readPos = 0;
 		}
 
 		public long GetReadPos()
 		{
-			return reapos;
+			return readPos;
 		}
 
 		public byte[] ToArray()
@@ -42,13 +42,13 @@ namespace BraraNex
 
 		public int Length()
 		{
-			return checked(Count() - reapos);
+			return checked(Count() - readPos);
 		}
 
 		public void Clear()
 		{
 			Buff.Clear();
-			reapos = 0;
+			readPos = 0;
 		}
 
 		public void WriteBytes(byte[] Input)
@@ -85,7 +85,7 @@ namespace BraraNex
 		public int ReadInteger(bool peek = true)
 		{
 			int result = default;
-			if (Buff.Count > reapos)
+			if (Buff.Count > readPos)
 			{
 				if (Conversions.ToBoolean(buffUpdated))
 				{
@@ -93,10 +93,10 @@ namespace BraraNex
 					buffUpdated = false;
 				}
 
-				int num = BitConverter.ToInt32(readBuff, reapos);
-				if (peek & (Buff.Count > reapos))
+				int num = BitConverter.ToInt32(readBuff, readPos);
+				if (peek & (Buff.Count > readPos))
 				{
-					ref int reference = ref reapos;
+					ref int reference = ref readPos;
 					ref int reference2 = ref reference;
 					reference = checked(reference2 + 4);
 				}
@@ -116,10 +116,10 @@ namespace BraraNex
 				buffUpdated = false;
 			}
 
-			string result = Encoding.ASCII.GetString(readBuff, reapos, num);
-			if (peek & (Buff.Count > reapos) && result.Length > 0)
+			string result = Encoding.ASCII.GetString(readBuff, readPos, num);
+			if (peek & (Buff.Count > readPos) && result.Length > 0)
 			{
-				ref int reference = ref reapos;
+				ref int reference = ref readPos;
 				ref int reference2 = ref reference;
 				reference = checked(reference2 + num);
 			}
@@ -135,10 +135,10 @@ namespace BraraNex
 				buffUpdated = false;
 			}
 
-			byte[] result = Buff.GetRange(reapos, Length()).ToArray();
-			if (peek & (Buff.Count > reapos))
+			byte[] result = Buff.GetRange(readPos, Length()).ToArray();
+			if (peek & (Buff.Count > readPos))
 			{
-				ref int reference = ref reapos;
+				ref int reference = ref readPos;
 				ref int reference2 = ref reference;
 				reference = checked(reference2 + Length());
 			}
@@ -148,7 +148,7 @@ namespace BraraNex
 
 		public short ReadShort(bool peek = true)
 		{
-			if (Buff.Count > reapos)
+			if (Buff.Count > readPos)
 			{
 				if (Conversions.ToBoolean(buffUpdated))
 				{
@@ -156,10 +156,10 @@ namespace BraraNex
 					buffUpdated = false;
 				}
 
-				short num = BitConverter.ToInt16(readBuff, reapos);
-				if (peek & (Buff.Count > reapos))
+				short num = BitConverter.ToInt16(readBuff, readPos);
+				if (peek & (Buff.Count > readPos))
 				{
-					ref int reference = ref reapos;
+					ref int reference = ref readPos;
 					ref int reference2 = ref reference;
 					reference = checked(reference2 + 2);
 				}
@@ -172,7 +172,7 @@ namespace BraraNex
 
 		public long ReadLong(bool peek = true)
 		{
-			if (Buff.Count > reapos)
+			if (Buff.Count > readPos)
 			{
 				if (Conversions.ToBoolean(buffUpdated))
 				{
@@ -180,10 +180,10 @@ namespace BraraNex
 					buffUpdated = false;
 				}
 
-				long num = BitConverter.ToInt64(readBuff, reapos);
-				if (peek & (Buff.Count > reapos))
+				long num = BitConverter.ToInt64(readBuff, readPos);
+				if (peek & (Buff.Count > readPos))
 				{
-					ref int reference = ref reapos;
+					ref int reference = ref readPos;
 					ref int reference2 = ref reference;
 					reference = checked(reference2 + 8);
 				}
@@ -203,7 +203,7 @@ namespace BraraNex
 					Buff.Clear();
 				}
 
-				reapos = 0;
+				readPos = 0;
 				disposedValue = true;
 			}
 		}
