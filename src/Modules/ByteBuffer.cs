@@ -96,9 +96,7 @@ namespace BraraNex
 				int num = BitConverter.ToInt32(readBuff, readPos);
 				if (peek & (Buff.Count > readPos))
 				{
-					ref int reference = ref readPos;
-					ref int reference2 = ref reference;
-					reference = checked(reference2 + 4);
+					readPos = checked(readPos + 4);
 				}
 
 				result = num;
@@ -119,9 +117,7 @@ namespace BraraNex
 			string result = Encoding.ASCII.GetString(readBuff, readPos, num);
 			if (peek & (Buff.Count > readPos) && result.Length > 0)
 			{
-				ref int reference = ref readPos;
-				ref int reference2 = ref reference;
-				reference = checked(reference2 + num);
+				readPos = checked(readPos + num);
 			}
 
 			return result;
@@ -138,9 +134,7 @@ namespace BraraNex
 			byte[] result = Buff.GetRange(readPos, Length()).ToArray();
 			if (peek & (Buff.Count > readPos))
 			{
-				ref int reference = ref readPos;
-				ref int reference2 = ref reference;
-				reference = checked(reference2 + Length());
+				readPos = checked(readPos + Length());
 			}
 
 			return result;
@@ -159,9 +153,7 @@ namespace BraraNex
 				short num = BitConverter.ToInt16(readBuff, readPos);
 				if (peek & (Buff.Count > readPos))
 				{
-					ref int reference = ref readPos;
-					ref int reference2 = ref reference;
-					reference = checked(reference2 + 2);
+					readPos = checked(readPos + 2);
 				}
 
 				return num;
@@ -183,9 +175,7 @@ namespace BraraNex
 				long num = BitConverter.ToInt64(readBuff, readPos);
 				if (peek & (Buff.Count > readPos))
 				{
-					ref int reference = ref readPos;
-					ref int reference2 = ref reference;
-					reference = checked(reference2 + 8);
+					readPos = checked(readPos + 8);
 				}
 
 				return num;
