@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using Microsoft.VisualBasic;
-using Microsoft.VisualBasic.CompilerServices;
 
 namespace BraraNex
 {
@@ -14,7 +12,7 @@ namespace BraraNex
 
 		private int readPos;
 
-		private object buffUpdated;
+		private bool buffUpdated;
 
 		private bool disposedValue;
 
@@ -87,7 +85,7 @@ namespace BraraNex
 			int result = default;
 			if (Buff.Count > readPos)
 			{
-				if (Conversions.ToBoolean(buffUpdated))
+				if (buffUpdated)
 				{
 					readBuff = Buff.ToArray();
 					buffUpdated = false;
@@ -108,7 +106,7 @@ namespace BraraNex
 		public string ReadString(bool peek = true)
 		{
 			int num = ReadInteger();
-			if (Conversions.ToBoolean(buffUpdated))
+			if (buffUpdated)
 			{
 				readBuff = Buff.ToArray();
 				buffUpdated = false;
@@ -125,7 +123,7 @@ namespace BraraNex
 
 		public byte[] ReadBytes(bool peek = true)
 		{
-			if (Conversions.ToBoolean(buffUpdated))
+			if (buffUpdated)
 			{
 				readBuff = Buff.ToArray();
 				buffUpdated = false;
@@ -144,7 +142,7 @@ namespace BraraNex
 		{
 			if (Buff.Count > readPos)
 			{
-				if (Conversions.ToBoolean(buffUpdated))
+				if (buffUpdated)
 				{
 					readBuff = Buff.ToArray();
 					buffUpdated = false;
@@ -166,7 +164,7 @@ namespace BraraNex
 		{
 			if (Buff.Count > readPos)
 			{
-				if (Conversions.ToBoolean(buffUpdated))
+				if (buffUpdated)
 				{
 					readBuff = Buff.ToArray();
 					buffUpdated = false;
