@@ -80,7 +80,7 @@ namespace BraraNex
 			buffUpdated = true;
 		}
 
-		public int ReadInteger(bool peek = true)
+		public int ReadInteger(bool moveReadPos = true)
 		{
 			int result = default;
 			if (Buff.Count > readPos)
@@ -92,7 +92,7 @@ namespace BraraNex
 				}
 
 				int num = BitConverter.ToInt32(readBuff, readPos);
-				if (peek & (Buff.Count > readPos))
+				if (moveReadPos & (Buff.Count > readPos))
 				{
 					readPos = checked(readPos + 4);
 				}
@@ -103,7 +103,7 @@ namespace BraraNex
 			return result;
 		}
 
-		public string ReadString(bool peek = true)
+		public string ReadString(bool moveReadPos = true)
 		{
 			int num = ReadInteger();
 			if (buffUpdated)
@@ -113,7 +113,7 @@ namespace BraraNex
 			}
 
 			string result = Encoding.ASCII.GetString(readBuff, readPos, num);
-			if (peek & (Buff.Count > readPos) && result.Length > 0)
+			if (moveReadPos & (Buff.Count > readPos) && result.Length > 0)
 			{
 				readPos = checked(readPos + num);
 			}
@@ -121,7 +121,7 @@ namespace BraraNex
 			return result;
 		}
 
-		public byte[] ReadBytes(bool peek = true)
+		public byte[] ReadBytes(bool moveReadPos = true)
 		{
 			if (buffUpdated)
 			{
@@ -130,7 +130,7 @@ namespace BraraNex
 			}
 
 			byte[] result = Buff.GetRange(readPos, Length()).ToArray();
-			if (peek & (Buff.Count > readPos))
+			if (moveReadPos & (Buff.Count > readPos))
 			{
 				readPos = checked(readPos + Length());
 			}
@@ -138,7 +138,7 @@ namespace BraraNex
 			return result;
 		}
 
-		public short ReadShort(bool peek = true)
+		public short ReadShort(bool moveReadPos = true)
 		{
 			if (Buff.Count > readPos)
 			{
@@ -149,7 +149,7 @@ namespace BraraNex
 				}
 
 				short num = BitConverter.ToInt16(readBuff, readPos);
-				if (peek & (Buff.Count > readPos))
+				if (moveReadPos & (Buff.Count > readPos))
 				{
 					readPos = checked(readPos + 2);
 				}
@@ -160,7 +160,7 @@ namespace BraraNex
 			throw new Exception("Byte Buffer Supero limite, checkea si estas viendo en valor correcto");
 		}
 
-		public long ReadLong(bool peek = true)
+		public long ReadLong(bool moveReadPos = true)
 		{
 			if (Buff.Count > readPos)
 			{
@@ -171,7 +171,7 @@ namespace BraraNex
 				}
 
 				long num = BitConverter.ToInt64(readBuff, readPos);
-				if (peek & (Buff.Count > readPos))
+				if (moveReadPos & (Buff.Count > readPos))
 				{
 					readPos = checked(readPos + 8);
 				}
