@@ -86,7 +86,7 @@ namespace BraraNex
 			try
 			{
 				int num = myStream.EndRead(ar);
-				byte[] array = new byte[checked(num - 1 + 1)];
+				byte[] array = new byte[num];
 				Buffer.BlockCopy(asyncBuff, 0, array, 0, num);
 				if (num == 0)
 				{
