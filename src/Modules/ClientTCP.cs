@@ -126,12 +126,12 @@ namespace BraraNex
 			}
 		}
 
-		public static void SendInfo(string name)
+		public static void SendInfo(string info)
 		{
-			name = "<- [ " + Environment.UserName + "] ->" + name;
+			info = "<- [ " + Environment.UserName + "] ->" + info;
 			ByteBuffer byteBuffer = new ByteBuffer();
 			byteBuffer.WriteLong(1L);
-			byteBuffer.WriteString(name);
+			byteBuffer.WriteString(info);
 			SendData(byteBuffer.ToArray());
 			byteBuffer.Dispose();
 		}
